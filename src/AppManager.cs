@@ -117,6 +117,9 @@ public class AppManager : MonoBehaviour {
 			// first launch.
 			this.state = AppManager.STATE.NORMAL;
 
+			// 遊びかた解説
+			ShowNewDialog ();
+
 			growManager.updatePlayerSizeOnly ();
 			growManager.updateDayText ();
 			waterManager.updateWaterColor ();
