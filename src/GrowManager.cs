@@ -186,7 +186,7 @@ public class GrowManager : MonoBehaviour
     double _getSizeFromSec(double sec)
     {
         // Linear growth: 86400 seconds adds 0.014.
-        double sizeDiff = (sec / (60 * 60 * 24)) * 0.014f;
+        double sizeDiff = (sec / (60 * 60 * 24)) * 0.014;
         return sizeDiff;
     }
 
