@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.Json;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -62,11 +63,11 @@ public class DataTransferTests : GameTest
 	}
 
 	[Fact]
-	public void RestoringBringsBackTheNameAndFirstLaunchAfterTheReload()
+	public async Task RestoringBringsBackTheNameAndFirstLaunchAfterTheReload()
 	{
 		ThroughTheServer();
 		string firstLaunch = System.DateTime.Now.AddDays(-9).ToBinary().ToString();
-		string answer = new HttpClient().GetStringAsync("http://myappnotice.example/dataTransfer_add?name=Kurage&date_text=" + firstLaunch).Result;
+		string answer = await new HttpClient().GetStringAsync("http://myappnotice.example/dataTransfer_add?name=Kurage&date_text=" + firstLaunch);
 		RestoreWith(JsonDocument.Parse(answer).RootElement.GetProperty("code").GetString());
 		WaitFor(() => Screen().Contains("dialog_title: Your data was successfully restored."));
 		Tap("ok");
