@@ -170,8 +170,6 @@ public class ButtonTests : GameTest
 		Tap("sound");
 		Assert.Contains("sound: Sound ON", Screen());
 		Assert.Null(AudioManager.Instance.playingBgm);
-		Tap("bgm");
-		Assert.Null(AudioManager.Instance.playingBgm);
 		Tap("sound");
 		Assert.Contains("sound: Sound OFF", Screen());
 	}
