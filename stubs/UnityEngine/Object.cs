@@ -40,7 +40,7 @@ namespace UnityEngine
 			var copies = new Dictionary<object, object>();
 			GameObject copy = Copy((GameObject)original, copies);
 			foreach (Component component in copies.Values.OfType<Component>().Where(c => !(c is Transform))) {
-				Remap(component, component.GetType(), copies);
+				Remap(component, copies);
 			}
 			copy.name = original.name + "(Clone)";
 			Engine.roots.Add(copy);
@@ -86,9 +86,9 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static object Remap(object target, Type type, Dictionary<object, object> copies)
+		static object Remap(object target, Dictionary<object, object> copies)
 		{
-			for (; type != null && type != typeof(object); type = type.BaseType) {
+			for (Type type = target.GetType(); type != null && type != typeof(object); type = type.BaseType) {
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					field.SetValue(target, Remapped(field.GetValue(target), copies));
 				}
@@ -107,7 +107,7 @@ namespace UnityEngine
 						return value;
 					}
 					// A lambda's captured variables live in an object of their own: it is copied with them.
-					target = Remap(typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(wired.Target, null), wired.Target.GetType(), copies);
+					target = Remap(typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(wired.Target, null), copies);
 				}
 				return Delegate.CreateDelegate(wired.GetType(), target, wired.Method);
 			}
