@@ -64,8 +64,7 @@ namespace UnityEngine
 
 		static GameObject Copy(GameObject original, Dictionary<object, object> copies)
 		{
-			var copy = new GameObject(original.name);
-			Engine.roots.Remove(copy);
+			GameObject copy = Engine.Prefab(original.name);
 			copy.SetActive(original.activeSelf);
 			copy.transform.position = original.transform.position;
 			copy.transform.localScale = original.transform.localScale;
