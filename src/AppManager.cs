@@ -270,11 +270,11 @@ public class AppManager : MonoBehaviour {
 			Define.NORMAL_DIALOG_SELECT_TEXT_1,
 			Define.NORMAL_DIALOG_SELECT_TEXT_2,
 			Define.NORMAL_DIALOG_SELECT_TEXT_3);
-        string title = isLangJa ? "あなたの" + Define.DEFAULA_PLAYE_NAME + "を育てましょう" : "饲养属于你的" + Define.DEFAULA_PLAYE_NAME + "吧！";
-        string body = isLangJa ? "育て方はとっても簡単です。\n四日に一度は餌をやり、一週間に一度は水を交換しましょう。\n" + Define.DEFAULA_PLAYE_NAME + "は毎日少しずつ大きくなります。" : "饲养方法非常简单。\n四天喂一次食，一周换一次水。\n" + Define.DEFAULA_PLAYE_NAME + "会每天长大一点。";
+        string title = isLangJa ? "あなたの" + Define.DEFAULT_PLAYER_NAME + "を育てましょう" : "饲养属于你的" + Define.DEFAULT_PLAYER_NAME + "吧！";
+        string body = isLangJa ? "育て方はとっても簡単です。\n四日に一度は餌をやり、一週間に一度は水を交換しましょう。\n" + Define.DEFAULT_PLAYER_NAME + "は毎日少しずつ大きくなります。" : "饲养方法非常简单。\n四天喂一次食，一周换一次水。\n" + Define.DEFAULT_PLAYER_NAME + "会每天长大一点。";
         DialogManager.Instance.ShowSubmitDialog (title, body, result => {
             string nextTitle = isLangJa ? "さっそく餌をあげてみましょう" : "这就给它喂食吧。";
-            string nextBody = isLangJa ? Define.DEFAULA_PLAYE_NAME + "は少しおなかが減っているようです。\n満腹になるまで餌をあげましょう。" : Define.DEFAULA_PLAYE_NAME + "好像有点饿了。\n请将它喂到吃饱吧。";
+            string nextBody = isLangJa ? Define.DEFAULT_PLAYER_NAME + "は少しおなかが減っているようです。\n満腹になるまで餌をあげましょう。" : Define.DEFAULT_PLAYER_NAME + "好像有点饿了。\n请将它喂到吃饱吧。";
 			DialogManager.Instance.SetLabel (
 				Define.NORMAL_DIALOG_SELECT_TEXT_1,
 				Define.NORMAL_DIALOG_SELECT_TEXT_2,
@@ -365,7 +365,7 @@ public class AppManager : MonoBehaviour {
 			Define.NORMAL_DIALOG_SELECT_TEXT_1,
 			Define.NORMAL_DIALOG_SELECT_TEXT_2,
 			Define.NORMAL_DIALOG_SELECT_TEXT_3);
-        string title = isLangJa ? playerName + "は死んでしまいました……。\n新しい" + Define.DEFAULA_PLAYE_NAME + "を育てましょう。" : playerName + "死掉了……\n养一条新的" + Define.DEFAULA_PLAYE_NAME + "吧。";
+        string title = isLangJa ? playerName + "は死んでしまいました……。\n新しい" + Define.DEFAULT_PLAYER_NAME + "を育てましょう。" : playerName + "死掉了……\n养一条新的" + Define.DEFAULT_PLAYER_NAME + "吧。";
 		DialogManager.Instance.ShowSubmitDialog (title, string.Empty, result => {
 			// GA
 			GoogleAnalytics.Send (string.Format ("/Die/Day{0}", growManager.getDay().ToString ()));
@@ -416,7 +416,7 @@ public class AppManager : MonoBehaviour {
 			Define.NORMAL_DIALOG_SELECT_TEXT_2,
 			Define.NORMAL_DIALOG_SELECT_TEXT_3);
         string title = isLangJa ? "水槽を大きくしますか？" : "要换大水缸吗？";
-        string body = isLangJa ? "（水槽を大きくすると、" + Define.DEFAULA_PLAYE_NAME + "が今までより小さく見えます）" : "（换了大水缸，" + Define.DEFAULA_PLAYE_NAME + "会显得比现在小）";
+        string body = isLangJa ? "（水槽を大きくすると、" + Define.DEFAULT_PLAYER_NAME + "が今までより小さく見えます）" : "（换了大水缸，" + Define.DEFAULT_PLAYER_NAME + "会显得比现在小）";
         DialogManager.Instance.ShowSelectDialog (title, body, result => {
 			// Accepting leaves state in WAITING; only declining returns to NORMAL here.
 			if(result)
@@ -567,7 +567,7 @@ public class AppManager : MonoBehaviour {
 		// 1週間以上放っておいた時用
 		for (int i = 2; i <= 10; i++) {
 			sec = 7*24*60*60*i;
-            string text = isLangJa ? Define.DEFAULA_PLAYE_NAME + "のこと、たまには思い出してあげてください…" : Define.DEFAULA_PLAYE_NAME + "的事，也希望你偶尔能想起来……";
+            string text = isLangJa ? Define.DEFAULT_PLAYER_NAME + "のこと、たまには思い出してあげてください…" : Define.DEFAULT_PLAYER_NAME + "的事，也希望你偶尔能想起来……";
 			Notification.RegisterLocalNotification (identifier++, sec, text);
 		}
 	}

@@ -63,7 +63,7 @@ public class ButtonManager : MonoBehaviour {
 		case "reset":
 			{
 				DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
-				DialogManager.Instance.ShowSelectDialog (isLangJa ? "現在の" + Define.DEFAULA_PLAYE_NAME + "とお別れして新しい" + Define.DEFAULA_PLAYE_NAME + "を育てます。本当によろしいですか？" : "Are you really sure you want to delete current " + Define.DEFAULA_PLAYE_NAME + " and keep new one?", result => {
+				DialogManager.Instance.ShowSelectDialog (isLangJa ? "現在の" + Define.DEFAULT_PLAYER_NAME + "とお別れして新しい" + Define.DEFAULT_PLAYER_NAME + "を育てます。本当によろしいですか？" : "Are you really sure you want to delete current " + Define.DEFAULT_PLAYER_NAME + " and keep new one?", result => {
 					if(result)
 					{
 						appManager.state = AppManager.STATE.RESET;

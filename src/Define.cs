@@ -54,7 +54,7 @@ public class Define : MonoBehaviour {
 	/// <summary>
 	/// Name used for the jellyfish until the player sets one.
 	/// </summary>
-	public static string DEFAULA_PLAYE_NAME = (Application.systemLanguage == SystemLanguage.Japanese) ? "クラゲ" : "水母";
+	public static string DEFAULT_PLAYER_NAME = (Application.systemLanguage == SystemLanguage.Japanese) ? "クラゲ" : "水母";
 
 	//アプリタイトル
 	public static string APP_TITLE = (Application.systemLanguage == SystemLanguage.Japanese) ? "クラゲ育成" : "Jellyfish Aquarium";

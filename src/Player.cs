@@ -68,7 +68,7 @@ public class Player : MonoBehaviour
     public string GetPlayerName()
     {
         string playerName = PlayerPrefs.GetString(playerNameSaveKey, string.Empty);
-        return string.IsNullOrEmpty(playerName) ? Define.DEFAULA_PLAYE_NAME : playerName;
+        return string.IsNullOrEmpty(playerName) ? Define.DEFAULT_PLAYER_NAME : playerName;
     }
 
     public void SetPlayerName(string playerName)
