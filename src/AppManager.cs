@@ -285,7 +285,7 @@ public class AppManager : MonoBehaviour {
 		});
 
 		// Water quality starts clean when the tutorial begins, whatever the saved value is.
-		waterManager.SetWaterCleen();
+		waterManager.SetWaterClean();
 
 		// 通常動作
 		this.state = AppManager.STATE.NORMAL;

@@ -215,7 +215,7 @@ public class GrowManager : MonoBehaviour
     }
 
     //プールレベルをリセットする
-    void _resrtPoolLv ()
+    void _resetPoolLv ()
     {
         PlayerPrefs.SetInt(poolLvSaveStringKey, 0);
     }
@@ -254,7 +254,7 @@ public class GrowManager : MonoBehaviour
         CameraFade cameraFade = ((CameraFade) FindObjectOfType(typeof(CameraFade)));
         cameraFade.StartFade(Color.black, 0.5f);
         yield return new WaitForSeconds(0.5f);
-        _resrtPoolLv();
+        _resetPoolLv();
 
         Color fadeColor = new Color(0.9f, 1f, 1f, 1f);       //水色
         cameraFade.StartFade(fadeColor, 0.5f);
@@ -269,7 +269,7 @@ public class GrowManager : MonoBehaviour
     {
         timeManager.reset();
         // Also clears the start time, so day count and size restart together with the pool.
-        _resrtPoolLv();
+        _resetPoolLv();
     }
 
 }

@@ -53,17 +53,17 @@ public class WaterManager : MonoBehaviour
     /// </summary>
     public void changeWater()
     {
-        SetWaterCleen();
+        SetWaterClean();
         updateWaterColor();
         appManager.state = AppManager.STATE.WATER_CHANGE_END;
     }
 
     public void reset()
     {
-        SetWaterCleen();
+        SetWaterClean();
     }
 
-    public void SetWaterCleen()
+    public void SetWaterClean()
     {
         _setSavedWaterQuality(100);
     }
