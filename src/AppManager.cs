@@ -232,10 +232,10 @@ public class AppManager : MonoBehaviour {
 				// The device identifier is read before the managers reset and written back
 				// afterwards, so a reset never loses it. An empty value is treated as absent and
 				// not restored.
-				string processedKey = string.Empty;
+				string deviceUniqueIdentifier = string.Empty;
 
 				if (PlayerPrefs.HasKey (deviceUniqueIdentifierKey)) {
-					processedKey = PlayerPrefs.GetString (deviceUniqueIdentifierKey);
+					deviceUniqueIdentifier = PlayerPrefs.GetString (deviceUniqueIdentifierKey);
 				}
 
 				growManager.reset ();
@@ -244,8 +244,8 @@ public class AppManager : MonoBehaviour {
 				FindObjectOfType<Player> ().ResetPlayerType ();
 				FindObjectOfType<Player> ().SetPlayerName (string.Empty);
 
-				if (processedKey != string.Empty) {
-					PlayerPrefs.SetString (deviceUniqueIdentifierKey, processedKey);
+				if (deviceUniqueIdentifier != string.Empty) {
+					PlayerPrefs.SetString (deviceUniqueIdentifierKey, deviceUniqueIdentifier);
 				}
 				PlayerPrefs.Save ();
 

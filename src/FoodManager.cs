@@ -73,9 +73,9 @@ public class FoodManager : MonoBehaviour
         var randX = UnityEngine.Random.Range(-2.5f, 2.5f);
         // Food drops from y=5 at a random x between -2.5 and 2.5.
         Vector2 pos = new Vector2(randX, 5);
-        GameObject imoImo = (GameObject)Instantiate(foodPrefab, pos, transform.rotation);
-        imoImo.name = "food";
-        AddCurrentFood(imoImo);
+        GameObject foodObj = (GameObject)Instantiate(foodPrefab, pos, transform.rotation);
+        foodObj.name = "food";
+        AddCurrentFood(foodObj);
     }
 
     void AddCurrentFood(GameObject foodObj)
