@@ -348,10 +348,7 @@ public class AppManager : MonoBehaviour {
 
             if (result)
             {
-                string url = string.Empty;
-				url = Define.AN_STORE_URL;
-
-                Application.OpenURL(url);
+                Application.OpenURL(Define.AN_STORE_URL);
             }
         });
 

@@ -124,10 +124,7 @@ public class ButtonManager : MonoBehaviour {
 			this.UpdateBgmConfigButtonText();
 			break;
 		case "review":
-			string url = string.Empty;
-			url = Define.AN_STORE_URL;
-
-			Application.OpenURL(url);
+			Application.OpenURL(Define.AN_STORE_URL);
 			break;
 		case "quit":
 		{
@@ -156,14 +153,11 @@ public class ButtonManager : MonoBehaviour {
 		});
 	}
 	private void UpdateBgmConfigButtonText() {
-		string text;
-		text = "BGM:" + FindObjectOfType<BgmManager>().GetCurrentBgmNoText();
-		bgmConfigButtonText.text = text;
+		bgmConfigButtonText.text = "BGM:" + FindObjectOfType<BgmManager>().GetCurrentBgmNoText();
 	}
 
 	private void UpdateSoundConfigButtonText() {
-		string text;
-		text = isLangJa ? "サウンド " : "Sound ";
+		string text = isLangJa ? "サウンド " : "Sound ";
 		text += FindObjectOfType<ConfigManager> ().GetConfigFlag (ConfigManager.TYPE.SOUND) ? "ON" : "OFF";
 		soundConfigButtonText.text = text;
 	}

@@ -74,8 +74,7 @@ public class DataTransferManager : MonoBehaviour {
 	/// failure.
 	/// </summary>
 	private IEnumerator GetJson (string url, Action<string> callback) {
-		string serverNoticeUrl = url;
-		WWW www = new WWW(serverNoticeUrl);
+		WWW www = new WWW(url);
 		yield return www;
 		if(www.error == null && IsJson(www.text)) {
 			callback(www.text);

@@ -111,8 +111,7 @@ public class FoodManager : MonoBehaviour
 
     int _getSavedHungryParam()
     {
-        int ret = PlayerPrefs.GetInt(hungryParamSaveKey, 70);
-        return ret;
+        return PlayerPrefs.GetInt(hungryParamSaveKey, 70);
     }
 
     void _setSavedHungryParam(int num)
@@ -181,8 +180,7 @@ public class FoodManager : MonoBehaviour
 
     double _getDeathHungrySeconds()
     {
-        double deaathSec = 60 * 60 * 24 * 4;
-        return deaathSec ; //実際にゲージが無くなるまでは４日
+        return 60 * 60 * 24 * 4; //実際にゲージが無くなるまでは４日
     }
 
     public double getHungryNoticeSeconds(int per)
@@ -191,8 +189,7 @@ public class FoodManager : MonoBehaviour
         int changePer = nowPer - per;
         // Seconds until the gauge falls to per; for example now 45, per 20 gives 345600 / 100 * 25
         // = 86400 s. Negative if per is above the current value.
-        double ret = _getDeathHungrySeconds() / 100 * changePer;
-        return ret;
+        return _getDeathHungrySeconds() / 100 * changePer;
     }
 
     public void reset()

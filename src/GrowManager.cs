@@ -95,8 +95,7 @@ public class GrowManager : MonoBehaviour
         player.transform.localScale = new Vector3(playerSize, playerScale, playerScale);
 
         //大きさテキストを更新
-        string sizeText = _getSizeText(size);
-        this.sizeText.text = sizeText;
+        this.sizeText.text = _getSizeText(size);
 
         //プールボタン表示更新
 		bool isFullGrown = playerScale > 5.3f;
@@ -229,7 +228,7 @@ public class GrowManager : MonoBehaviour
     }
     IEnumerator _execIncrementPoolLv()
     {
-        CameraFade cameraFade = ((CameraFade) FindObjectOfType(typeof(CameraFade)));
+        CameraFade cameraFade = FindObjectOfType<CameraFade>();
         cameraFade.StartFade(Color.black, 0.5f);
         yield return new WaitForSeconds(0.5f);
         PlayerPrefs.SetInt(poolLvSaveStringKey, _getPoolLv() + 1);
@@ -251,7 +250,7 @@ public class GrowManager : MonoBehaviour
     }
     IEnumerator _execResetPoolLv()
     {
-        CameraFade cameraFade = ((CameraFade) FindObjectOfType(typeof(CameraFade)));
+        CameraFade cameraFade = FindObjectOfType<CameraFade>();
         cameraFade.StartFade(Color.black, 0.5f);
         yield return new WaitForSeconds(0.5f);
         _resetPoolLv();
