@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -39,14 +40,14 @@ public class BootTests : GameTest
 	{
 		Returning(1);
 		Launch(DEFAULT);
-		Assert.Contains("dialog_body: 水母 长大了 1.400000mm!", Screen());
+		AssertSize("dialog_body: 水母 长大了 ", 1.4);
 		Assert.Contains("Analytics: /Boot/Day2", output.ToString());
 		WaitFor(() => output.ToString().Contains("Ad: dialog ad"));
 		Tap("pause");
 		SaveDate("firstSaveDate", 2);
 		Tap("resume");
 		Assert.Contains("day_text: Day 3", Screen());
-		Assert.Contains("size_text: 22.800000mm", Screen());
+		AssertSize("size_text: ", 22.8);
 	}
 
 	[Fact]
@@ -55,7 +56,7 @@ public class BootTests : GameTest
 		Returning(100);
 		Launch(DEFAULT);
 		Assert.Contains("day_text: Day 101", Screen());
-		Assert.Contains("size_text: 160.000000mm", Screen());
+		AssertSize("size_text: ", 160);
 		Assert.DoesNotContain("pool", Buttons());
 		Returning(365);
 		Launch(DEFAULT);
@@ -64,5 +65,12 @@ public class BootTests : GameTest
 		PlayerPrefs.SetInt("poolLv", 1);
 		Launch(DEFAULT);
 		Assert.Equal(new[] { "pool_reset" }, Buttons().Where(b => b.StartsWith("pool")));
+	}
+
+	/// <summary>The shown size in mm, from the exact value up to the growth of the moment the scene takes to load.</summary>
+	static void AssertSize(string label, double mm)
+	{
+		Match shown = Regex.Match(Screen(), Regex.Escape(label) + @"([\d.]+)mm");
+		Assert.InRange(double.Parse(shown.Groups[1].Value), mm, mm + 0.000003);
 	}
 }
