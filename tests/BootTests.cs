@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4: boot, a new jellyfish, coming back, growth.</summary>
+/// <summary>Boot, a new jellyfish, coming back, growth.</summary>
 public class BootTests : GameTest
 {
 	[Fact]

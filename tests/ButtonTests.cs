@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The buttons' jobs: 7, 9 to 12, 14, 15 and 18 to 23; and the branches they rest on.</summary>
+/// <summary>What the buttons do, and the branches they rest on.</summary>
 public class ButtonTests : GameTest
 {
 	int Count(string text)

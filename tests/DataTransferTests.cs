@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 16 and 17 with the server's stand-in as the game's server, reached through the proxy setting.</summary>
+/// <summary>Moving a save to another phone, with the server's stand-in as the game's server, reached through the proxy setting.</summary>
 public class DataTransferTests : GameTest
 {
 	static readonly int port = StartServer();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5, 6, 8 and 13: feeding, hunger and death, water, the name; and the gauges' rules.</summary>
+/// <summary>Feeding, hunger and death, water, the name; and the gauges' rules.</summary>
 public class PetTests : GameTest
 {
 	[Fact]
